@@ -1,0 +1,120 @@
+using UnityEngine;
+using Xunit;
+
+public class MotionTests : Scene
+{
+    /// <summary>Two curves, moved and turned so that local and world space differ.</summary>
+    static BezierSpline Spline()
+    {
+        BezierSpline spline = Make("Spline", true, typeof(BezierSpline)).GetComponent<BezierSpline>();
+        spline.points = new[]
+        {
+            new Vector3(0, 0, 0), new Vector3(1, 2, 0), new Vector3(3, 2, 0), new Vector3(4, 0, 0),
+            new Vector3(5, -2, 0), new Vector3(7, -2, 0), new Vector3(8, 0, 0)
+        };
+        spline.transform.position = new Vector3(10, 0, 0);
+        spline.transform.rotation = Quaternion.Euler(0, 90, 0);
+        return spline;
+    }
+
+    [Theory]
+    [InlineData(SplineWalkerMode.Once, 60, 6)]
+    [InlineData(SplineWalkerMode.Loop, 75, 3)]
+    [InlineData(SplineWalkerMode.PingPong, 75, 3)]
+    public void SplineWalker_follows_the_spline_in_each_mode(SplineWalkerMode mode, int frames, int point)
+    {
+        BezierSpline spline = Spline();
+        GameObject go = Make("Walker", false, typeof(SplineWalker));
+        SplineWalker walker = go.GetComponent<SplineWalker>();
+        walker.spline = spline;
+        walker.duration = 1f;
+        walker.mode = mode;
+        walker.lookForward = true;
+        go.SetActive(true);
+
+        Play(frames);
+
+        // 1 s a pass at 0.02 s a frame: Once stops at the end, Loop starts over, PingPong comes back.
+        Near(spline.transform.TransformPoint(spline.points[point]), go.transform.position, 0.01f);
+        Near(spline.GetDirection(point / 6f), go.transform.rotation * Vector3.forward, 0.05f);
+    }
+
+    [Theory]
+    [InlineData(false, 0.5f)]
+    [InlineData(true, 1f / 3f)]
+    public void SplineDecorator_spaces_its_items_along_the_spline(bool closed, float step)
+    {
+        BezierSpline spline = Spline();
+        spline.Loop = closed;
+        Transform item = Make("Item", true).transform;
+        GameObject go = Make("Decorator", false, typeof(SplineDecorator));
+        SplineDecorator decorator = go.GetComponent<SplineDecorator>();
+        decorator.spline = spline;
+        decorator.frequency = 1;
+        decorator.items = new[] { item, item, item };
+        go.SetActive(true);
+
+        Assert.Equal(3, go.transform.childCount);
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.Equal("Item(Clone)", go.transform.GetChild(i).name);
+            Near(spline.GetPoint(i * step), go.transform.GetChild(i).position);
+        }
+        if (closed)
+        {
+            Near(spline.GetPoint(0f), spline.GetPoint(1f));
+        }
+    }
+}
+
+public class ExtrusionTests : Scene
+{
+    static Extrusion Extrusion(Extrusion.AlgorythmType algorithm)
+    {
+        GameObject go = Make("Extrusion", false, typeof(MeshFilter), typeof(MeshRenderer));
+        go.GetComponent<MeshFilter>().sharedMesh = new Mesh
+        {
+            vertices = new[] { Vector3.zero, Vector3.right, Vector3.forward },
+            triangles = new[] { 0, 2, 1 }
+        };
+        Extrusion extrusion = go.AddComponent<Extrusion>();
+        extrusion.algorithmType = algorithm;
+        extrusion.numberOfIterations = 2;
+        go.SetActive(true);
+        return extrusion;
+    }
+
+    static Mesh MeshOf(Extrusion extrusion) => extrusion.GetComponent<MeshFilter>().mesh;
+
+    /// <summary>Space once: each extrusion starts the next when its interpolation ends, up to the tip.</summary>
+    static void Grow()
+    {
+        Input.SetKey(KeyCode.Space, true);
+        Play(1);
+        Input.SetKey(KeyCode.Space, false);
+        Play(300);
+    }
+
+    [Theory]
+    [InlineData(global::Extrusion.AlgorythmType.Fan, 12, 25, 8)]
+    [InlineData(global::Extrusion.AlgorythmType.Centroid, 14, 28, 12)]
+    public void Extrusion_grows_under_Space_until_its_tip(Extrusion.AlgorythmType algorithm, int start, int end, int startTriangles)
+    {
+        Extrusion extrusion = Extrusion(algorithm);
+        Play(1);
+        Assert.Equal(start, MeshOf(extrusion).vertices.Length);
+        Assert.Equal(startTriangles * 3, MeshOf(extrusion).triangles.Length);
+
+        Grow();
+
+        Vector3[] vertices = MeshOf(extrusion).vertices;
+        Assert.Equal(end, vertices.Length);
+        // The tip, the last vertex, has moved out along the direction of growth, past every ring.
+        Vector3 tip = vertices[vertices.Length - 1];
+        Assert.True(tip.y > 1f, "tip at " + tip);
+        for (int i = 0; i < vertices.Length - 1; i++)
+        {
+            Assert.True(vertices[i].y < tip.y);
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in keeps one scene, so the tests run one at a time, each on an empty scene.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Base of every test: a fresh scene, a fixed random seed, and the host's part in short.</summary>
+public abstract class Scene
+{
+    protected Scene()
+    {
+        Host.Reset();
+        UnityEngine.Random.InitState(12345);
+    }
+
+    /// <summary>An object with the given components; inactive ones wait for SetActive(true) to wake.</summary>
+    protected static GameObject Make(string name, bool active, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.SetActive(active);
+        foreach (Type t in components)
+        {
+            typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(t).Invoke(go, null);
+        }
+        return go;
+    }
+
+    protected static void Play(int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            Host.PlayFrame();
+        }
+    }
+
+    /// <summary>What the scripts write to the console while action runs.</summary>
+    protected static string Console(Action action)
+    {
+        TextWriter old = System.Console.Out;
+        var writer = new StringWriter();
+        System.Console.SetOut(writer);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            System.Console.SetOut(old);
+        }
+        return writer.ToString();
+    }
+
+    protected static Material Mat(string name) => new Material(Shader.Find("Standard")) { name = name };
+
+    protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f) =>
+        Assert.True((expected - actual).magnitude <= tolerance, "expected " + expected + ", got " + actual);
+
+    /// <summary>A terrain of height 2 with the bands Water, Grass and Mountain, built as the scene loads it.</summary>
+    protected static T Terrain<T>(int divisions = 16, Action<T> setup = null) where T : TerrainBaseMaterials
+    {
+        GameObject go = Make(typeof(T).Name, false, typeof(MeshFilter), typeof(MeshRenderer));
+        T terrain = go.AddComponent<T>();
+        terrain.numberDivisions = divisions;
+        terrain.windControl = Make("Wind", true, typeof(WindControl)).GetComponent<WindControl>();
+        terrain.areas = new[]
+        {
+            new TerrainBaseMaterials.Areas { name = "Water", heigth = 0.6f, mat = Mat("Sand") },
+            new TerrainBaseMaterials.Areas { name = "Grass", heigth = 1.3f, mat = Mat("Ground") },
+            new TerrainBaseMaterials.Areas { name = "Mountain", heigth = 2f, mat = Mat("Rock") }
+        };
+        setup?.Invoke(terrain);
+        go.SetActive(true);
+        return terrain;
+    }
+}
