@@ -35,7 +35,7 @@ public class CameraMovement : MonoBehaviour
         // currVel is in camera-local axes, so movement follows where the camera faces.
         Vector3 finalVel = cam.transform.TransformDirection(currVel);
         gameObject.transform.Rotate(new Vector3(0, currAnglVel * deltaTime, 0));
-        gameObject.transform.position += finalVel;
+        gameObject.transform.position += finalVel * deltaTime;
     }
 
     private void UpdateInputs()

@@ -1186,9 +1186,9 @@ public class Extrusion : MonoBehaviour
             tmp2 = oMesh.triangles[i+1];
             tmp3 = oMesh.triangles[i+2];
 
-            perpTries[i] = tmp;
-            perpTries[i+1] = tmp3;
-            perpTries[i+2] = tmp2;
+            perpTries[i] = tmp + len;
+            perpTries[i+1] = tmp3 + len;
+            perpTries[i+2] = tmp2 + len;
         }
         AddGroupOfTris(nMesh, perpTries);
 

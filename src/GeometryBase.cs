@@ -169,9 +169,7 @@ public abstract class GeometryBase : MonoBehaviour
 		{
 			// Build end caps
 			BuildCircle( mBuilder, currentSpatialPosition, radialDivisions, radius, false, (currentRotation*rot));
-			// This cap is oriented with the identity rotation instead of rot, so a rotated
-			// cylinder ends up with its base cap still in the unrotated plane.
-			BuildCircle( mBuilder, pos, radialDivisions, radius, true, Quaternion.identity );
+			BuildCircle( mBuilder, pos, radialDivisions, radius, true, rot );
 		}
 		// Returns the last ring's centre and the bend-only rotation, without rot, so a chained
 		// part can begin where this one ends. In the straight case the rotation handed back is rot

@@ -101,6 +101,7 @@ public abstract class TerrainBaseMaterials : MonoBehaviour
                 areas[0].name = "default";
                 areas[0].heigth = height;
                 areas[0].mat = new Material(Shader.Find("Standard"));
+                areas[0].buildPositions = new List<Vector3>();
             }
 
             MeshBuilder meshBuilder = new MeshBuilder(areas.Length);

@@ -60,8 +60,8 @@ public class UITerrain : MonoBehaviour
             {
                 panelHeightMap.SetActive(true);
                 terrainHeightMap.SetActive(true);
-                // Unlike the other two branches, this one does not delete the rocks and water
-                // already generated before generating new ones.
+                rockGenerator.DeleteGeneratedRocks();
+                rockGenerator.DeleteWater();
                 rockGenerator.terrainBase = terrainHeightMap.GetComponent<TerrainBaseMaterials>();
                 rockGenerator.CheckTerrain();
                 rockGenerator.GenerateWater();

@@ -29,4 +29,22 @@ public class GeometryTests : Scene
         }
         Assert.Equal(6, Enumerable.Range(0, 6).Select(f => n[f * 4].ToString()).Distinct().Count());
     }
+
+    [Fact]
+    public void BuildCylinder_base_cap_closes_a_rotated_cylinder()
+    {
+        var builder = new MeshBuilder();
+        BuildCylinder cylinder = Make("Cylinder", true).AddComponent<BuildCylinder>();
+        Quaternion rot = Quaternion.Euler(90, 0, 0);
+
+        cylinder.BuildCylinder(builder, Vector3.zero, rot, 1f, 2f, 0f, 6, 1, true);
+
+        // The base cap is the last centre and rim: 8 vertices across the tube's axis, facing back along it.
+        Vector3 axis = rot * Vector3.up;
+        for (int i = builder.Vertices.Count - 8; i < builder.Vertices.Count; i++)
+        {
+            Assert.Equal(0f, Vector3.Dot(builder.Vertices[i], axis), 4);
+            Near(-axis, builder.Normals[i]);
+        }
+    }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -116,5 +117,39 @@ public class ExtrusionTests : Scene
         {
             Assert.True(vertices[i].y < tip.y);
         }
+    }
+
+    [Fact]
+    public void Extrusion_back_face_uses_its_own_flipped_vertices()
+    {
+        Extrusion extrusion = Extrusion(global::Extrusion.AlgorythmType.Fan);
+        Play(1);
+
+        Mesh mesh = MeshOf(extrusion);
+        int[] back = mesh.triangles.Skip(12).ToArray();
+        Vector3[] normals = mesh.normals;
+        Assert.Equal(12, back.Length);
+        // The back face's copies are vertices 6 to 11, wound the other way, with the front's normals negated.
+        Assert.All(back, i => Assert.InRange(i, 6, 11));
+        Assert.Equal(new[] { 11, 6, 7 }, back.Take(3));
+        for (int i = 0; i < 6; i++)
+        {
+            Near(-normals[i], normals[i + 6]);
+        }
+    }
+}
+
+public class CameraTests : Scene
+{
+    [Fact]
+    public void CameraMovement_moves_a_few_units_for_a_held_axis()
+    {
+        GameObject go = Make("Camera", true, typeof(Camera), typeof(CameraMovement));
+        Input.SetAxisRaw("Vertical", 1f);
+
+        Play(30);
+
+        // 30 steps of 0.02 s speeding up by 0.4 a step, to 10 at most: 3.6 units forward.
+        Near(new Vector3(0, 0, 3.6f), go.transform.position, 0.01f);
     }
 }

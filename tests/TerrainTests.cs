@@ -43,4 +43,15 @@ public class TerrainTests : Scene
         Assert.Equal(1, terrain.transform.childCount);
         Assert.Same(terrain, ui.rockGenerator.terrainBase);
     }
+
+    [Fact]
+    public void A_terrain_without_bands_builds_one_default_band()
+    {
+        TerrainHeigthMapMaterials terrain = Terrain<TerrainHeigthMapMaterials>(8, t => t.areas = null);
+
+        TerrainBaseMaterials.Areas band = Assert.Single(terrain.areas);
+        Assert.Equal("default", band.name);
+        Assert.Equal(64, band.buildPositions.Count);
+        Assert.Equal(128 * 3, terrain.GetComponent<MeshFilter>().sharedMesh.GetTriangles(0).Length);
+    }
 }
