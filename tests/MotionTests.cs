@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -68,6 +69,35 @@ public class MotionTests : Scene
     }
 }
 
+public class CurveTests : Scene
+{
+    [Fact]
+    public void BezierCurve_gives_world_points_and_directions_along_its_four_points()
+    {
+        BezierCurve curve = Make("Curve", true).AddComponent<BezierCurve>();
+        curve.points = new[] { Vector3.zero, Vector3.up, new Vector3(1, 1, 0), Vector3.right };
+        curve.transform.position = new Vector3(1, 2, 3);
+        curve.transform.rotation = Quaternion.Euler(0, 90, 0);
+        curve.transform.localScale = Vector3.one * 2f;
+
+        // Local (0.5, 0.75, 0), heading +x: scaled by 2, turned to -z, moved by (1, 2, 3).
+        Near(new Vector3(1, 3.5f, 2), curve.GetPoint(0.5f));
+        Near(new Vector3(0, 0, -1), curve.GetDirection(0.5f));
+        Near(new Vector3(1, 2, 1), curve.GetPoint(2f));
+    }
+
+    [Fact]
+    public void Curve_is_a_quadratic_through_its_ends_drawn_in_ten_segments()
+    {
+        Curve curve = null;
+        string log = Console(() => curve = new Curve(Vector3.zero, new Vector3(1, 2, 0), new Vector3(2, 0, 0), true));
+
+        Near(new Vector3(1, 1, 0), curve.GetPoint(0.5f));
+        Near(new Vector3(2, 0, 0), curve.GetPoint(3f));
+        Assert.Equal(11, log.Split('\n').Count(l => l.StartsWith("Line")));
+    }
+}
+
 public class ExtrusionTests : Scene
 {
     static Extrusion Extrusion(Extrusion.AlgorythmType algorithm)
@@ -87,32 +117,33 @@ public class ExtrusionTests : Scene
 
     static Mesh MeshOf(Extrusion extrusion) => extrusion.GetComponent<MeshFilter>().mesh;
 
-    /// <summary>Space once: each extrusion starts the next when its interpolation ends, up to the tip.</summary>
-    static void Grow()
-    {
-        Input.SetKey(KeyCode.Space, true);
-        Play(1);
-        Input.SetKey(KeyCode.Space, false);
-        Play(300);
-    }
-
     [Theory]
-    [InlineData(global::Extrusion.AlgorythmType.Fan, 12, 25, 8)]
-    [InlineData(global::Extrusion.AlgorythmType.Centroid, 14, 28, 12)]
-    public void Extrusion_grows_under_Space_until_its_tip(Extrusion.AlgorythmType algorithm, int start, int end, int startTriangles)
+    [InlineData(global::Extrusion.AlgorythmType.Fan, new[] { 12, 18, 24, 25 }, 8 + 2 * 16 + 6)]
+    [InlineData(global::Extrusion.AlgorythmType.Centroid, new[] { 14, 21, 28 }, 12 + 2 * 18)]
+    public void Extrusion_grows_under_Space_until_its_tip(Extrusion.AlgorythmType algorithm, int[] vertexCounts, int triangles)
     {
         Extrusion extrusion = Extrusion(algorithm);
         Play(1);
-        Assert.Equal(start, MeshOf(extrusion).vertices.Length);
-        Assert.Equal(startTriangles * 3, MeshOf(extrusion).triangles.Length);
 
-        Grow();
+        // Space once: each extrusion starts the next when its interpolation ends, up to the tip.
+        Input.SetKey(KeyCode.Space, true);
+        var seen = new List<int> { MeshOf(extrusion).vertices.Length };
+        for (int frame = 0; frame < 300; frame++)
+        {
+            Play(1);
+            Input.SetKey(KeyCode.Space, false);
+            if (MeshOf(extrusion).vertices.Length != seen[seen.Count - 1])
+            {
+                seen.Add(MeshOf(extrusion).vertices.Length);
+            }
+        }
 
+        Assert.Equal(vertexCounts, seen);
+        Assert.Equal(triangles * 3, MeshOf(extrusion).triangles.Length);
+        // The tip, the last vertex, has eased most of the way to 1.25 times the direction of growth, past every ring.
         Vector3[] vertices = MeshOf(extrusion).vertices;
-        Assert.Equal(end, vertices.Length);
-        // The tip, the last vertex, has moved out along the direction of growth, past every ring.
         Vector3 tip = vertices[vertices.Length - 1];
-        Assert.True(tip.y > 1f, "tip at " + tip);
+        Near(extrusion.directionOfGrowth * 1.25f, tip, 0.25f);
         for (int i = 0; i < vertices.Length - 1; i++)
         {
             Assert.True(vertices[i].y < tip.y);

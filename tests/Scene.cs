@@ -54,6 +54,20 @@ public abstract class Scene
 
     protected static Material Mat(string name) => new Material(Shader.Find("Standard")) { name = name };
 
+    /// <summary>Grey levels rising along x from 0 to 1.</summary>
+    protected static Texture2D Gradient()
+    {
+        var texture = new Texture2D(8, 8) { name = "Gradient" };
+        for (int x = 0; x < 8; x++)
+        {
+            for (int y = 0; y < 8; y++)
+            {
+                texture.SetPixel(x, y, new Color(x / 7f, x / 7f, x / 7f));
+            }
+        }
+        return texture;
+    }
+
     protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f) =>
         Assert.True((expected - actual).magnitude <= tolerance, "expected " + expected + ", got " + actual);
 
