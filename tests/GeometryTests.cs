@@ -5,15 +5,8 @@ using Xunit;
 public class GeometryTests : Scene
 {
     /// <summary>A mesh script on an object with a MeshFilter and a MeshRenderer, set up and played for one frame.</summary>
-    static T Build<T>(System.Action<T> setup = null) where T : GeometryBase
-    {
-        GameObject go = Make(typeof(T).Name, false, typeof(MeshFilter), typeof(MeshRenderer));
-        T shape = go.AddComponent<T>();
-        setup?.Invoke(shape);
-        go.SetActive(true);
-        Play(1);
-        return shape;
-    }
+    static T Build<T>(System.Action<T> setup = null) where T : GeometryBase =>
+        Started(setup, typeof(MeshFilter), typeof(MeshRenderer));
 
     static Mesh MeshOf(Component c) => c.GetComponent<MeshFilter>().sharedMesh;
 

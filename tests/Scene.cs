@@ -27,6 +27,17 @@ public abstract class Scene
         return go;
     }
 
+    /// <summary>A script set up on an inactive object, activated as the scene loads it, and played for one frame.</summary>
+    protected static T Started<T>(Action<T> setup, params Type[] components) where T : MonoBehaviour
+    {
+        GameObject go = Make(typeof(T).Name, false, components);
+        T script = go.AddComponent<T>();
+        setup?.Invoke(script);
+        go.SetActive(true);
+        Play(1);
+        return script;
+    }
+
     protected static void Play(int frames)
     {
         for (int i = 0; i < frames; i++)

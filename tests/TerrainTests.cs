@@ -55,16 +55,11 @@ public class TerrainTests : Scene
         Assert.Equal(128 * 3, terrain.GetComponent<MeshFilter>().sharedMesh.GetTriangles(0).Length);
     }
 
-    static T PlainTerrain<T>(System.Action<T> setup) where T : TerrainBase
+    static T PlainTerrain<T>(System.Action<T> setup) where T : TerrainBase => Started<T>(terrain =>
     {
-        GameObject go = Make(typeof(T).Name, false, typeof(MeshFilter), typeof(MeshRenderer));
-        T terrain = go.AddComponent<T>();
         terrain.numberDivisions = 4;
         setup(terrain);
-        go.SetActive(true);
-        Play(1);
-        return terrain;
-    }
+    }, typeof(MeshFilter), typeof(MeshRenderer));
 
     [Fact]
     public void PerlinNoiseTerrain_raises_a_centred_grid_by_its_noise()

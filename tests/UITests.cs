@@ -204,22 +204,12 @@ public class PanelTests : UIScene
     /// <summary>The terrain's grass material, the one the tessellation slider drives.</summary>
     static Material Grass(TerrainBaseMaterials terrain) => terrain.transform.GetChild(0).GetComponent<MeshRenderer>().materials[0];
 
-    static T Panel<T>(System.Action<T> setup) where T : MonoBehaviour
-    {
-        GameObject go = Make(typeof(T).Name, false);
-        T panel = go.AddComponent<T>();
-        setup(panel);
-        go.SetActive(true);
-        Play(1);
-        return panel;
-    }
-
     [Fact]
     public void UIPerlinProperties_fills_its_sliders_and_sets_the_noise()
     {
         PerlinNoiseTerrainMaterials terrain = Terrain<PerlinNoiseTerrainMaterials>(16);
         Grass(terrain).SetFloat("_TessellationUniform", 4f);
-        UIPerlinProperties ui = Panel<UIPerlinProperties>(p =>
+        UIPerlinProperties ui = Started<UIPerlinProperties>(p =>
         {
             p.terrain = terrain;
             p.sliderLOD = Slider();
@@ -256,7 +246,7 @@ public class PanelTests : UIScene
     public void UIHeightMapProperties_sets_the_level_of_detail_size_and_tessellation()
     {
         TerrainHeigthMapMaterials terrain = Terrain<TerrainHeigthMapMaterials>(16);
-        UIHeightMapProperties ui = Panel<UIHeightMapProperties>(p =>
+        UIHeightMapProperties ui = Started<UIHeightMapProperties>(p =>
         {
             p.terrain = terrain;
             p.sliderLOD = Slider();
@@ -282,7 +272,7 @@ public class PanelTests : UIScene
     {
         DiamondSquareTerrainMaterials terrain = Terrain<DiamondSquareTerrainMaterials>(16);
         DiamondSquareTerrainMaterials other = Terrain<DiamondSquareTerrainMaterials>(16);
-        UIDiamondSquareProperties ui = Panel<UIDiamondSquareProperties>(p =>
+        UIDiamondSquareProperties ui = Started<UIDiamondSquareProperties>(p =>
         {
             p.terrain = terrain;
             p.sliderLOD = Slider();
@@ -390,7 +380,7 @@ public class PanelTests : UIScene
         wind.directionY = 90f;
         wind.magnitude = 5f;
         go.SetActive(true);
-        UIWind ui = Panel<UIWind>(p =>
+        UIWind ui = Started<UIWind>(p =>
         {
             p.windControl = wind;
             p.sliderRotation = Slider();
@@ -410,7 +400,7 @@ public class PanelTests : UIScene
     public void OpenAndClosePanels_shows_one_panel_at_a_time()
     {
         GameObject open = Make("Open", true), closed = Make("Closed", false);
-        OpenAndClosePanels ui = Panel<OpenAndClosePanels>(p =>
+        OpenAndClosePanels ui = Started<OpenAndClosePanels>(p =>
         {
             p.openPanel = open;
             p.closedPanel = closed;

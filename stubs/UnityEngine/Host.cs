@@ -72,7 +72,6 @@ namespace UnityEngine
             destroyQueue.Clear();
             frameCount = 0;
             QuitRequested = false;
-            Input.EndFrame();
             Input.Clear();
         }
 

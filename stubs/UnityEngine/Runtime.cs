@@ -56,6 +56,7 @@ namespace UnityEngine
         {
             axes.Clear();
             held.Clear();
+            pressed.Clear();
         }
     }
 
