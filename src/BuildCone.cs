@@ -58,6 +58,6 @@ public class BuildCone : GeometryBase
     {
         // There is one material slot because CreateMesh assigns a single triangle list, which
         // produces one sub-mesh.
-        return new Material[] { gameObject.GetComponent<Material>() };
+        return new Material[] { gameObject.GetComponent<Renderer>().sharedMaterial };
     }
 }

@@ -85,6 +85,6 @@ public class BuildCube : GeometryBase
     {
         // There is one material slot because CreateMesh assigns a single triangle list, which
         // produces one sub-mesh.
-        return new Material[] { gameObject.GetComponent<Material>() };
+        return new Material[] { gameObject.GetComponent<Renderer>().sharedMaterial };
     }
 }

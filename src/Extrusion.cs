@@ -51,7 +51,7 @@ public class Extrusion : MonoBehaviour
 
     void Update()
     {
-        if (isGrowing)
+        if (isGrowing && nIterations == 0)
         {
             if (Input.GetKeyDown(KeyCode.Space))
             {
@@ -508,7 +508,7 @@ public class Extrusion : MonoBehaviour
       {
           Debug.Log("The number of divisions is less than 2. We can't create a mesh with that.");
       }
-      if (activateBackFace)
+      if (activateBackFace && lastIndexes != null)
       {
           lastIndexes = ActivateBackFaceInitialization(cMesh, lastIndexes);
       }
@@ -768,7 +768,7 @@ public class Extrusion : MonoBehaviour
 
         //Calculation of new values and storage of actual vertices.
         Vector3[] dVertices = nVertices;
-        Vector3[] oVertices = nVertices;
+        Vector3[] oVertices = (Vector3[])nVertices.Clone();
         
         //Behavior of the normals when stellating.
         Vector3 observerForAntisense = oMesh.normals[oVLength-1];
@@ -784,7 +784,7 @@ public class Extrusion : MonoBehaviour
             float t = Time.deltaTime * rate;
             for (int j = 0; j < vLength; j++)
             {
-                float f2 = Easing.Cubic.Out(t);
+                float f2 = Easing.Cubic.Out(i + t);
                 nVertices[j] = Vector3.Lerp(oVertices[j], dVertices[j], f2);
             }
             
@@ -839,7 +839,7 @@ public class Extrusion : MonoBehaviour
             float t = Time.deltaTime * rate;
             for (int j = 0; j < vLength; j++)
             {
-                float f2 = Easing.Linear(t);
+                float f2 = Easing.Linear(i + t);
                 nVertices[j] = Vector3.Lerp(oVertices[j], dVertices[j], f2);
                 //Getting all the vetices together vertical wise.
                 nVertices[j] = new Vector3(avgVertice.x,nVertices[j].y,avgVertice.z);
@@ -870,7 +870,7 @@ public class Extrusion : MonoBehaviour
             float t = Time.deltaTime * rate;
             for (int j = 0; j < vLength; j++)
             {
-                float f2 = Easing.Linear(t);
+                float f2 = Easing.Linear(i + t);
                 nVertices[j] = Vector3.Lerp(oVertices[j], dVertices[j], f2);
             }
             
@@ -915,7 +915,7 @@ public class Extrusion : MonoBehaviour
             float t = Time.deltaTime * rate;
             for (int j = 0; j < vLength; j++)
             {
-                float f2 = Easing.Linear(t);
+                float f2 = Easing.Linear(i + t);
                 nVertices[j] = Vector3.Lerp(oVertices[j], dVertices[j], f2);
                 Debug.Log("Value nVertices["+j+"]: "+nVertices[j]);
             }
@@ -1083,6 +1083,10 @@ public class Extrusion : MonoBehaviour
         GetComponent<MeshFilter>().mesh = meshDestination;
 
         MeshCollider mCollider = GetComponent<MeshCollider>();
+        if (mCollider)
+        {
+            mCollider.sharedMesh = meshDestination;
+        }
         
         numberOfVertex = meshDestination.vertices.Length;
 

@@ -168,7 +168,7 @@ public abstract class GeometryBase : MonoBehaviour
 		if( closeCylinder )
 		{
 			// Build end caps
-			BuildCircle( mBuilder, currentSpatialPosition, radialDivisions, radius, false, (currentRotation*rot));
+			BuildCircle( mBuilder, currentSpatialPosition, radialDivisions, radius, false, (bendingAngle == 0f ? rot : currentRotation*rot));
 			BuildCircle( mBuilder, pos, radialDivisions, radius, true, rot );
 		}
 		// Returns the last ring's centre and the bend-only rotation, without rot, so a chained
@@ -230,7 +230,7 @@ public abstract class GeometryBase : MonoBehaviour
 		
 		if( isClosed )
 		{
-			BuildCircle( mBuilder, currentSpatialPosition, radialDivisions, radius, false, (currentRotation*rot),
+			BuildCircle( mBuilder, currentSpatialPosition, radialDivisions, radius, false, (bendingAngle == 0f ? rot : currentRotation*rot),
 						 indexSubMesh);
 			// The base cap here is oriented by rot, so it follows a rotated cylinder.
 			BuildCircle( mBuilder, pos, radialDivisions, radius, true, rot, indexSubMesh );
@@ -305,7 +305,7 @@ public abstract class GeometryBase : MonoBehaviour
 		{
 			// After the loop lerpRadius equals endRadius, because the last ring uses t = 1, so the
 			// far cap matches the last ring.
-			BuildCircle( mBuilder, currentSpatialPosition, radialDivisions, lerpRadius, false, (currentRotation*rot) );
+			BuildCircle( mBuilder, currentSpatialPosition, radialDivisions, lerpRadius, false, (bendingAngle == 0f ? rot : currentRotation*rot) );
 			BuildCircle( mBuilder, pos, radialDivisions, startRadius, true, rot );
 		}
 		return new PassData( currentSpatialPosition, currentRotation );
@@ -375,7 +375,7 @@ public abstract class GeometryBase : MonoBehaviour
 		}
 		if( isClosed )
 		{
-			BuildCircle( mBuilder, currentSpatialPosition, radialDivisions, lerpRadius, false, (currentRotation*rot),
+			BuildCircle( mBuilder, currentSpatialPosition, radialDivisions, lerpRadius, false, (bendingAngle == 0f ? rot : currentRotation*rot),
 						 indexSubMesh );
 			BuildCircle( mBuilder, pos, radialDivisions, startRadius, true, rot, indexSubMesh );
 		}

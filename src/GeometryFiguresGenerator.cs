@@ -31,6 +31,7 @@ public class GeometryFiguresGenerator : MonoBehaviour
             //search the terrain areas for the ones that we choose for spawning objects
             for (int i = 0; i < gInstances.Length; i++)
             {
+                bool areaExist = false;
                 for (int j = 0; j < terrainBase.areas.Length; j++)
                 {
                     if (terrainBase.areas[j].name == gInstances[i].areaName && terrainBase.areas[j].buildPositions.Count > 0)
@@ -39,10 +40,11 @@ public class GeometryFiguresGenerator : MonoBehaviour
                         // positions.
                         positionFigures = terrainBase.areas[j].buildPositions.ToArray();
                         terrainExist = true;
+                        areaExist = true;
                     }
                 }
 
-                if (terrainExist)
+                if (areaExist)
                 {
                     //for each terrainarea we spawn the figures
                     for (int n = 0; n < gInstances[i].numberInstances; n++)

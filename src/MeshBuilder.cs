@@ -122,7 +122,7 @@ public class MeshBuilder : MonoBehaviour
         if (indexesSubMesh == null)
         {
             // creamos una nueva
-            indexesSubMesh = new List<int>[0];
+            indexesSubMesh = new List<int>[] { new List<int>() };
         }
 
         // añadimos un nuevo triangula

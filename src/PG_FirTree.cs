@@ -78,7 +78,7 @@ public class PG_FirTree : GeometryBase
 
     public PassData BuildTree(MeshBuilder mBuilder, PassData pData, int indexSubMesh)
     {
-        if (!leavesData.build || leavesData.material == null || !logData.build)
+        if (!leavesData.build || leavesData.material == null || !logData.build || pData == null)
             return null;
 
         float sectionHeigth         = leavesData.height / leavesData.numberRings;

@@ -156,10 +156,10 @@ public class PerlinNoiseTerrain : TerrainBase
     /// </summary>
     private void OnValidate()
     {
-        // Controlamos que 'Octaves' no sea menor que 0
-        if (perlinNoise.octaves < 0)
+        // Controlamos que 'Octaves' no sea menor que 1
+        if (perlinNoise.octaves < 1)
         {
-            perlinNoise.octaves = 0;
+            perlinNoise.octaves = 1;
         }
 
         // Controlamos que 'Lacunarity' no sea menor que 1

@@ -70,7 +70,7 @@ public class RockGenerator : MonoBehaviour
 
         if (scaleRandom)
         {
-            tempScaleValue = Random.Range(1, scaleValue);
+            tempScaleValue = Random.Range(0.1f, scaleValue);
         }
 
         if (generatedRocks)
@@ -85,7 +85,7 @@ public class RockGenerator : MonoBehaviour
             {
                 if (!scaleAllSameValue && scaleRandom)
                 {
-                    tempScaleValue = Random.Range(1, scaleValue);
+                    tempScaleValue = Random.Range(0.1f, scaleValue);
                 }
                 
                 int randomPos = Random.Range(0, positionRocks.Length);

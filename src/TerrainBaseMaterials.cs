@@ -79,7 +79,6 @@ public abstract class TerrainBaseMaterials : MonoBehaviour
                         if (!mat)
                         {
                             mat = new Material(Shader.Find("Standard"));
-                            break;
                         }
                         areas[indexMat].mat = mat;
                     }
@@ -177,7 +176,7 @@ public abstract class TerrainBaseMaterials : MonoBehaviour
             }
 
             //Set materials
-            if (areas.Length > 1)
+            if (areas.Length > 0)
             {
                 Material[] mats = new Material[areas.Length];
                 for (int k = 0; k < areas.Length; k++)
@@ -186,7 +185,9 @@ public abstract class TerrainBaseMaterials : MonoBehaviour
                     if (areas[k].name == "Grass")
                     {
                         //Build GrassMesh
-                        GameObject gameObject_Grass = Instantiate(new GameObject("Grass_Terrain"), gameObject.transform.position, gameObject.transform.rotation, gameObject.transform);
+                        GameObject grassTemplate = new GameObject("Grass_Terrain");
+                        GameObject gameObject_Grass = Instantiate(grassTemplate, gameObject.transform.position, gameObject.transform.rotation, gameObject.transform);
+                        Destroy(grassTemplate);
                         gameObject_Grass.AddComponent<MeshFilter>();
                         gameObject_Grass.AddComponent<MeshRenderer>();
                         MeshFilter mf = gameObject_Grass.GetComponent<MeshFilter>();
@@ -232,6 +233,11 @@ public abstract class TerrainBaseMaterials : MonoBehaviour
                 }
             }
 
+            // The grass copy that BuildTerrain appended is dropped, so a rebuild appends it once again.
+            if (areas[areas.Length - 1].name == "Grass_Material")
+            {
+                System.Array.Resize(ref areas, areas.Length - 1);
+            }
         }
         terrainCreated = false;
     }

@@ -24,6 +24,8 @@ public class WindTerrain : MonoBehaviour
         }
 
         directionWind = Vector3.one;
+        // NaN differs from every direction, so the first step always sets the wind vector.
+        windDirectionY = float.NaN;
     }
 
     void FixedUpdate()
@@ -60,6 +62,10 @@ public class WindTerrain : MonoBehaviour
         // Frequency from 0..2 becomes 0..0.2 for the shader.
         float frequencyWaves = windControl.frequencyWaves * 0.1f;
 
+        if (!grassMaterial)
+        {
+            return;
+        }
         grassMaterial.SetVector("_WindDirection", directionWind);
         grassMaterial.SetFloat("_WindMagnitude", windControl.magnitude);
         grassMaterial.SetFloat("_WindWavesFrequency", frequencyWaves);

@@ -42,21 +42,41 @@ public class GeometryTests : Scene
     }
 
     [Fact]
-    public void BuildCylinder_base_cap_closes_a_rotated_cylinder()
+    public void BuildCylinder_caps_close_a_rotated_cylinder_and_frustum()
     {
-        var builder = new MeshBuilder();
+        MeshBuilder[] builders = { new MeshBuilder(), new MeshBuilder() };
         BuildCylinder cylinder = Make("Cylinder", true).AddComponent<BuildCylinder>();
         Quaternion rot = Quaternion.Euler(90, 0, 0);
 
-        cylinder.BuildCylinder(builder, Vector3.zero, rot, 1f, 2f, 0f, 6, 1, true);
+        cylinder.BuildCylinder(builders[0], Vector3.zero, rot, 1f, 2f, 0f, 6, 1, true);
+        cylinder.BuildFrustrum(builders[1], Vector3.zero, rot, 2f, 1, 6, 1f, 1f, 0f, true);
 
-        // The base cap is the last centre and rim: 8 vertices across the tube's axis, facing back along it.
+        // The caps are the last two centres and rims of 8 vertices: across the tube's axis, the top one
+        // at its height facing along it, the base one facing back.
         Vector3 axis = rot * Vector3.up;
-        for (int i = builder.Vertices.Count - 8; i < builder.Vertices.Count; i++)
+        foreach (MeshBuilder builder in builders)
         {
-            Assert.Equal(0f, Vector3.Dot(builder.Vertices[i], axis), 4);
-            Near(-axis, builder.Normals[i]);
+            for (int i = builder.Vertices.Count - 16; i < builder.Vertices.Count; i++)
+            {
+                bool top = i < builder.Vertices.Count - 8;
+                Assert.Equal(top ? 2f : 0f, Vector3.Dot(builder.Vertices[i], axis), 4);
+                Near(top ? axis : -axis, builder.Normals[i]);
+            }
         }
+    }
+
+    [Theory]
+    [InlineData(typeof(BuildCube))]
+    [InlineData(typeof(BuildCone))]
+    [InlineData(typeof(BuildCylinder))]
+    [InlineData(typeof(BuildSphere))]
+    public void A_primitive_hands_back_its_renderers_material(System.Type primitive)
+    {
+        GameObject go = Make("Primitive", false, typeof(MeshFilter), typeof(MeshRenderer), primitive);
+        Material stone = Mat("Stone");
+        go.GetComponent<MeshRenderer>().material = stone;
+
+        Assert.Same(stone, Assert.Single(go.GetComponent<GeometryBase>().BuildMaterials()));
     }
 
     [Fact]
@@ -176,6 +196,7 @@ public class GeometryTests : Scene
             f.diskData.mat = f.petalData.mat = f.sepalData.mat = Mat("Any");
         });
         PG_FirTree noNeedles = Build<PG_FirTree>(f => f.logData.material = Mat("Bark"));
+        PG_FirTree noBark = Build<PG_FirTree>(f => f.leavesData.material = Mat("Needles"));
         PG_Mushroom noCap = Build<PG_Mushroom>(m =>
         {
             m.stemData.material = m.capData.material = Mat("Any");
@@ -190,6 +211,7 @@ public class GeometryTests : Scene
         Assert.Equal(new[] { 64, 200, 0, 2048 }, TrianglesPerSubMesh(noPetals));
         Assert.Equal(new[] { 0, 0, 0, 0 }, TrianglesPerSubMesh(noStem));
         Assert.Equal(new[] { 192, 0 }, TrianglesPerSubMesh(noNeedles));
+        Assert.Equal(new[] { 0, 0 }, TrianglesPerSubMesh(noBark));
         Assert.Equal(new[] { 0, 0 }, TrianglesPerSubMesh(noCap));
         Assert.Equal(new[] { 0, 0 }, TrianglesPerSubMesh(noLog));
     }

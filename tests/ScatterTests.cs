@@ -18,12 +18,13 @@ public class ScatterTests : Scene
         figures.gInstances = new[]
         {
             new GeometryFiguresGenerator.GeometricInstances { areaName = "Water", numberInstances = 3, figures = new[] { prefab } },
-            new GeometryFiguresGenerator.GeometricInstances { areaName = "Water", numberInstances = 2, figures = new[] { prefab } }
+            new GeometryFiguresGenerator.GeometricInstances { areaName = "Water", numberInstances = 2, figures = new[] { prefab } },
+            new GeometryFiguresGenerator.GeometricInstances { areaName = "Nowhere", numberInstances = 4, figures = new[] { prefab } }
         };
         go.SetActive(true);
         Play(1);
 
-        // A flat terrain: every figure stands on the water band at the terrain's base.
+        // A flat terrain: every figure stands on the water band at the terrain's base, and none on a band it lacks.
         Assert.Equal(5, go.transform.childCount);
         for (int i = 0; i < 5; i++)
         {
@@ -162,5 +163,17 @@ public class WindTests : Scene
         wind.directionY = 0f;
         Play(1);
         Near(new Vector3(0.000175f, 0.01f, -1f), grass.GetVector("_WindDirection"), 1e-5f);
+
+        // A wind at exactly 0 from the start gets that vector too; an object with no renderer is left alone.
+        WindControl still = Wind(0f, 1f);
+        GameObject plain = Make("Plain", false, typeof(MeshRenderer), typeof(WindTerrain));
+        plain.GetComponent<MeshRenderer>().material = Mat("Grass");
+        GameObject bare = Make("Bare", false, typeof(WindTerrain));
+        plain.GetComponent<WindTerrain>().windControl = bare.GetComponent<WindTerrain>().windControl = still;
+        plain.SetActive(true);
+        bare.SetActive(true);
+
+        Assert.Equal("", Console(() => Play(2)));
+        Near(new Vector3(0.000175f, 0.01f, -1f), plain.GetComponent<MeshRenderer>().materials[0].GetVector("_WindDirection"), 1e-5f);
     }
 }

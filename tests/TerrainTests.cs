@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -171,6 +172,26 @@ public class TerrainTests : Scene
     }
 
     [Fact]
+    public void Without_the_grass_resources_the_grass_band_gets_a_plain_material()
+    {
+        string folder = Path.Combine(System.AppContext.BaseDirectory, "Resources");
+        Directory.Move(folder, folder + ".away");
+        TerrainHeigthMapMaterials terrain;
+        try
+        {
+            terrain = Terrain<TerrainHeigthMapMaterials>(16, t => t.heigthMap = Gradient());
+        }
+        finally
+        {
+            Directory.Move(folder + ".away", folder);
+        }
+
+        AssertBands(terrain);
+        Assert.Equal("Grass_Material", terrain.areas[3].name);
+        Assert.NotNull(terrain.transform.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial);
+    }
+
+    [Fact]
     public void OnValidate_keeps_sizes_and_noise_settings_in_range()
     {
         TerrainHeigthMapMaterials heightMap = Terrain<TerrainHeigthMapMaterials>(4, t =>
@@ -183,7 +204,9 @@ public class TerrainTests : Scene
             t.perlinNoise.octaves = 0;
             t.perlinNoise.lacunarity = 0.5f;
         });
+        PerlinNoiseTerrain plain = PlainTerrain<PerlinNoiseTerrain>(t => t.perlinNoise.octaves = 0);
 
+        Assert.Equal(1, plain.perlinNoise.octaves);
         Assert.Equal(1f, heightMap.width);
         Assert.Equal(1f, heightMap.height);
         Assert.Equal(1, perlin.perlinNoise.octaves);

@@ -137,6 +137,8 @@ public class TerrainUITests : UIScene
             // Sunk by a tenth of its scale into the ground.
             Vector3 ground = rock.position + new Vector3(0, 0.1f * rock.localScale.x, 0);
             Assert.Contains(grass, p => (p - ground).magnitude < 1e-4f);
+            // Scaled at random from 0.1 up to the scale value of 0.5.
+            Assert.InRange(rock.localScale.x, 0.1f, 0.5f);
         }
         Transform water = rocks.transform.GetChild(4);
         Assert.Equal(0.6f - 1f, water.position.y, 4);

@@ -73,6 +73,7 @@ namespace UnityEngine
             frameCount = 0;
             QuitRequested = false;
             Input.Clear();
+            Resources.UnloadAll();
         }
 
         internal static void DestroyAtEndOfFrame(Object o) => destroyQueue.Add(o);

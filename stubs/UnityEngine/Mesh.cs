@@ -140,6 +140,9 @@ namespace UnityEngine
             get => materials.FirstOrDefault();
             set => materials = new[] { value };
         }
+
+        /// <summary>The first material as assigned (or as copied, once materials was read), without copying it.</summary>
+        public Material sharedMaterial => slots.FirstOrDefault();
     }
 
     public class MeshRenderer : Renderer

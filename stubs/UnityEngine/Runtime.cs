@@ -102,6 +102,9 @@ namespace UnityEngine
             }
             return asset;
         }
+
+        /// <summary>Forgets the loaded assets, as a new scene load unloads them: the next Load reads the folder again.</summary>
+        internal static void UnloadAll() => loaded.Clear();
     }
 
     [AttributeUsage(AttributeTargets.Field)]
