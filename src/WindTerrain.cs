@@ -71,4 +71,13 @@ public class WindTerrain : MonoBehaviour
         grassMaterial.SetFloat("_WindWavesFrequency", frequencyWaves);
         grassMaterial.SetFloat("_WindAmplitudeWaves", amplitudeWaves);
     }
+
+    void OnDestroy()
+    {
+        // The copy that materials made in Start is not freed with the object.
+        if (grassMaterial)
+        {
+            Destroy(grassMaterial);
+        }
+    }
 }

@@ -58,16 +58,22 @@ namespace UnityEngine
                 }
             }
             Input.EndFrame();
-            foreach (Object o in destroyQueue.ToList())
+            // What an OnDestroy destroys goes in the same frame.
+            while (destroyQueue.Count > 0)
             {
+                Object o = destroyQueue[0];
+                destroyQueue.RemoveAt(0);
                 Remove(o);
             }
-            destroyQueue.Clear();
         }
 
         /// <summary>Empties the scene and the input, as a new scene load does.</summary>
         public static void Reset()
         {
+            foreach (GameObject root in RootObjects)
+            {
+                RemoveTree(root);
+            }
             objects.Clear();
             destroyQueue.Clear();
             frameCount = 0;
@@ -115,13 +121,22 @@ namespace UnityEngine
             }
             else if (o is Component c && c is not Transform)
             {
+                SendOnDestroy(c);
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
+            }
+            else if (o is not Component)
+            {
+                o.destroyed = true;
             }
         }
 
         static void RemoveTree(GameObject go)
         {
+            foreach (Component c in go.components.ToList())
+            {
+                SendOnDestroy(c);
+            }
             go.destroyed = true;
             objects.Remove(go);
             foreach (Component c in go.components)
@@ -141,6 +156,16 @@ namespace UnityEngine
             if (method != null && script.gameObject.activeInHierarchy)
             {
                 Run(() => method.Invoke(script, null));
+            }
+        }
+
+        /// <summary>OnDestroy, for a script that has awoken, whether its object is still active or not.</summary>
+        static void SendOnDestroy(Component c)
+        {
+            MethodInfo method = c is MonoBehaviour script && script.awoken ? FindMessage(script.GetType(), "OnDestroy") : null;
+            if (method != null)
+            {
+                Run(() => method.Invoke(c, null));
             }
         }
 
