@@ -19,15 +19,13 @@ public class UIDiamondSquareProperties : MonoBehaviour {
     private void Start() {
         // The 0..1 slider spans 4..255 divisions: 129 maps to about 0.5, and out-of-range values
         // clamp.
-        var tempVal = Mathf.InverseLerp(4f, 255f, terrain.numberDivisions);
-        sliderLOD.value = tempVal;
+        sliderLOD.value = Mathf.InverseLerp(4f, 255f, terrain.numberDivisions);
 
         mat = GetGrassMaterial();
         if(mat != null) {
             // Tessellation 1..10 maps onto the slider. Without a single-material grass renderer,
             // the slider keeps its value.
-            var val1 = Mathf.InverseLerp(1f, 10f, mat.GetFloat("_TessellationUniform"));
-            sliderTessellation.value = val1;
+            sliderTessellation.value = Mathf.InverseLerp(1f, 10f, mat.GetFloat("_TessellationUniform"));
         }// if
     }// Start
 
@@ -35,18 +33,16 @@ public class UIDiamondSquareProperties : MonoBehaviour {
     //of chunks that compose the terrain mesh
     public void ChangeLOD() {
         // The cast truncates: 0.5 gives 129.5, stored as 129. 255 is reached only at exactly 1.
-        int temp = (int)Mathf.Lerp(4f, 255f, sliderLOD.value);
-        terrain.numberDivisions = temp;
+        terrain.numberDivisions = (int)Mathf.Lerp(4f, 255f, sliderLOD.value);
     }// ChangeLod
 
     //Change the values of the tessellate quality inside the grass
     public void ChangeTessellationFactor() {
         // Looked up again each time. Renderer.materials hands back this renderer's own instances,
         // so only this terrain changes.
-        Material mat1 = GetGrassMaterial();
-        if(mat1 != null) {
-            var temp = Mathf.Lerp(1f, 10f, sliderTessellation.value);
-            mat1.SetFloat("_TessellationUniform", temp);
+        Material material = GetGrassMaterial();
+        if(material != null) {
+            material.SetFloat("_TessellationUniform", Mathf.Lerp(1f, 10f, sliderTessellation.value));
         }// if
     }// ChangeTessellationFactor
 
@@ -87,7 +83,7 @@ public class UIDiamondSquareProperties : MonoBehaviour {
         MeshRenderer renderer = terrain.transform.GetChild(0).GetComponent<MeshRenderer>();
         Material material = null;
         if(renderer && renderer.materials.Length == 1) {
-            material = terrain.transform.GetChild(0).GetComponent<MeshRenderer>().materials[0];
+            material = renderer.materials[0];
         }// if
 
         return material;

@@ -19,29 +19,25 @@ public class UIHeightMapProperties : MonoBehaviour {
 
     private void Start() {
         // Maps 4..255 divisions onto the 0..1 slider, clamping values outside that range.
-        var tmp = Mathf.InverseLerp(4f, 255f, terrain.numberDivisions);
-        sliderLOD.value = tmp;
+        sliderLOD.value = Mathf.InverseLerp(4f, 255f, terrain.numberDivisions);
 
         mat = GetGrassMaterial();
         if(mat != null) {
-            var val1 = Mathf.InverseLerp(1f, 10f, mat.GetFloat("_TessellationUniform"));
-            sliderTessellation.value = val1;
+            sliderTessellation.value = Mathf.InverseLerp(1f, 10f, mat.GetFloat("_TessellationUniform"));
         }// if
     }// Start
 
     public void ChangeLOD() {
         // The cast truncates: 0.25 gives 66.75, stored as 66.
-        int temp = (int)Mathf.Lerp(4f, 255f, sliderLOD.value);
-        terrain.numberDivisions = temp;
+        terrain.numberDivisions = (int)Mathf.Lerp(4f, 255f, sliderLOD.value);
     }// ChangeLOD
 
     public void ChangeTessellationFactor() {
         // Edits this renderer's own material instance. Nothing happens without a single-material
         // grass child.
-        Material mat1 = GetGrassMaterial();
-        if(mat1 != null) {
-            var tmp = Mathf.Lerp(1f, 10f, sliderTessellation.value);
-            mat1.SetFloat("_TessellationUniform", tmp);
+        Material material = GetGrassMaterial();
+        if(material != null) {
+            material.SetFloat("_TessellationUniform", Mathf.Lerp(1f, 10f, sliderTessellation.value));
         }// if
     }// ChangeTessellationFactor
 
@@ -69,7 +65,7 @@ public class UIHeightMapProperties : MonoBehaviour {
         MeshRenderer renderer = terrain.transform.GetChild(0).GetComponent<MeshRenderer>();
         Material material = null;
         if(renderer && renderer.materials.Length == 1) {
-            material = terrain.transform.GetChild(0).GetComponent<MeshRenderer>().materials[0];
+            material = renderer.materials[0];
         }// if
 
         return material;

@@ -19,37 +19,32 @@ public class UIPerlinProperties : MonoBehaviour {
     /// </summary>
     private void Start() {
         //Slider LOD works with placing the tick inside the pannel below of a canvas UI
-        var val = Mathf.InverseLerp(4f, 255f, terrain.numberDivisions);
-        sliderLOD.value = val;
+        sliderLOD.value = Mathf.InverseLerp(4f, 255f, terrain.numberDivisions);
 
         //Slider Octaves for the different layers of noise applied
-        var val1 = Mathf.InverseLerp(1f, 8f, terrain.perlinNoise.octaves);
         // Octaves 1..8 share the slider's 0..1 range.
-        sliderOctaves.value = val1;
+        sliderOctaves.value = Mathf.InverseLerp(1f, 8f, terrain.perlinNoise.octaves);
 
         //Slider Persistance of the perlin noise
         sliderPersistance.value = terrain.perlinNoise.persistance;
 
         mat = GetGrassMaterial();
         if(mat != null) {
-            var val2 = Mathf.InverseLerp(1f, 10f, mat.GetFloat("_TessellationUniform"));
-            sliderTessellation.value = val2;
+            sliderTessellation.value = Mathf.InverseLerp(1f, 10f, mat.GetFloat("_TessellationUniform"));
         }// if
     }// Start
 
     public void ChangeTessellationFactor() {
-        Material mat1 = GetGrassMaterial();
+        Material material = GetGrassMaterial();
         // Unity's bool conversion also treats a destroyed material as missing.
-        if(mat1) {
-            var temp = Mathf.Lerp(1f, 10f, sliderTessellation.value);
-            mat1.SetFloat("_TessellationUniform", temp);
+        if(material) {
+            material.SetFloat("_TessellationUniform", Mathf.Lerp(1f, 10f, sliderTessellation.value));
         }// if
     }// ChangeTessellationFactor
 
     public void ChangeLOD() {
         // The cast truncates: 0.5 gives 129.5, stored as 129.
-        int temp = (int)Mathf.Lerp(4f, 255f, sliderLOD.value);
-        terrain.numberDivisions = temp;
+        terrain.numberDivisions = (int)Mathf.Lerp(4f, 255f, sliderLOD.value);
     }// ChangeLOD
 
     public void AssignWidthTerrain(InputField input) {
@@ -81,14 +76,12 @@ public class UIPerlinProperties : MonoBehaviour {
     public void ChangeOctaves() {
         // Because of truncation, 8 octaves appear only at slider value 1. 0.99 gives 7.93, stored
         // as 7.
-        int temp = (int)Mathf.Lerp(1f, 8f, sliderOctaves.value);
-        terrain.perlinNoise.octaves = temp;
+        terrain.perlinNoise.octaves = (int)Mathf.Lerp(1f, 8f, sliderOctaves.value);
     }// ChangeOctaves
 
     public void ChangePersistance() {
         // Copied raw, so the slider's own range is the persistance range.
-        var temp = sliderPersistance.value;
-        terrain.perlinNoise.persistance = temp;
+        terrain.perlinNoise.persistance = sliderPersistance.value;
     }// ChangePersistance
 
     public void AssignLacunarity(InputField input) {
@@ -123,7 +116,7 @@ public class UIPerlinProperties : MonoBehaviour {
         MeshRenderer renderer = terrain.transform.GetChild(0).GetComponent<MeshRenderer>();
         Material material = null;
         if(renderer && renderer.materials.Length == 1) {
-            material = terrain.transform.GetChild(0).GetComponent<MeshRenderer>().materials[0];
+            material = renderer.materials[0];
         }// if
 
         return material;

@@ -21,12 +21,10 @@ public class UIWind : MonoBehaviour
     {
         // The top is 359.9 instead of 360 so that a full slider does not land back on the same
         // direction as 0.
-        float value = Mathf.Lerp(0, 359.9f, sliderRotation.value);
-        windControl.directionY = value;
+        windControl.directionY = Mathf.Lerp(0, 359.9f, sliderRotation.value);
     }
     public void ChangeWindMagnitude()
     {
-        float value = Mathf.Lerp(0, 10, sliderMagnitude.value);
-        windControl.magnitude = value;
+        windControl.magnitude = Mathf.Lerp(0, 10, sliderMagnitude.value);
     }
 }
