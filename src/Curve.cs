@@ -18,7 +18,7 @@ public class Curve
             Vector3 prevPoint = GetPoint(0f);
             for (int i = 0; i <= segment; i++)
             {
-                float t = (float) i / (float) segment;
+                float t = (float) i / segment;
                 point   = GetPoint(t);
                 Debug.DrawLine(prevPoint, point, Color.cyan, 10f, true);
 

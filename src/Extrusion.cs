@@ -105,7 +105,7 @@ public class Extrusion : MonoBehaviour
                     case AlgorythmType.Fan:
                     //Calculate the normals in diecrtion of extrusion.
                     CalculateNormal();
-                    lastIndexes = ExtrudeMeshFan(cMesh, lastIndexes, (float)randomScale, numberOfDivisionsCircle);
+                    lastIndexes = ExtrudeMeshFan(cMesh, lastIndexes, randomScale, numberOfDivisionsCircle);
 
                     //Prepare the release for the next cycle.
                     StartCoroutine(InterpolationExtrusion(cMesh, lastIndexes, directionOfGrowth, algorithmType, timeGrowth, randomScale));
@@ -114,7 +114,7 @@ public class Extrusion : MonoBehaviour
                     case AlgorythmType.Centroid:
                     //Calculate the normals in diecrtion of extrusion.
                     CalculateNormal();
-                    lastIndexes = ExtrudeMeshCentroid(cMesh, lastIndexes, (float)randomScale, numberOfDivisionsCircle);
+                    lastIndexes = ExtrudeMeshCentroid(cMesh, lastIndexes, randomScale, numberOfDivisionsCircle);
 
                     //Prepare the release for the next cycle.
                     StartCoroutine(InterpolationExtrusion(cMesh, lastIndexes, directionOfGrowth, algorithmType, timeGrowth, randomScale));

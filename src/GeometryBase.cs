@@ -119,7 +119,7 @@ public abstract class GeometryBase : MonoBehaviour
 				// Find the center  of the ring
 				currentSpatialPosition = Vector3.up * heightDivision * i;
 				// Find the V of the uv map
-				float v = (float)i/(float)heightDivisions;
+				float v = (float)i/heightDivisions;
 				currentSpatialPosition = pos + rot*currentSpatialPosition;
 				// The first ring (i == 0) only adds vertices; every later ring stitches triangles
 				// back to the ring before it, so rings must be built in order with no other
@@ -154,7 +154,7 @@ public abstract class GeometryBase : MonoBehaviour
 				// does.
 				currentSpatialPosition -= displacement;
 				// Find the V of the uv map
-				float v = (float)i/(float)heightDivisions;
+				float v = (float)i/heightDivisions;
 
 				currentSpatialPosition = pos + rot*currentSpatialPosition;
 				BuildRing (mBuilder, radialDivisions, currentSpatialPosition, radius, v, i>0, currentRotation*rot);
@@ -198,7 +198,7 @@ public abstract class GeometryBase : MonoBehaviour
 				// Find the center  of the ring
 				currentSpatialPosition = Vector3.up * heightDivision * i;
 				// Find the V of the uv map
-				float v = (float)i/(float)heightDivisions;
+				float v = (float)i/heightDivisions;
 				currentSpatialPosition = pos + rot*currentSpatialPosition;
 				BuildRing (mBuilder, radialDivisions, currentSpatialPosition, radius, v, i>0, Quaternion.identity*rot, indexSubMesh);
 			}
@@ -220,7 +220,7 @@ public abstract class GeometryBase : MonoBehaviour
 				currentSpatialPosition *= radCurve;
 				currentSpatialPosition -= displacement;
 				// Find the V of the uv map
-				float v = (float)i/(float)heightDivisions;
+				float v = (float)i/heightDivisions;
 				
 				currentSpatialPosition = pos + rot*currentSpatialPosition;
 				BuildRing (mBuilder, radialDivisions, currentSpatialPosition, radius, v, i>0, currentRotation*rot,
@@ -264,10 +264,10 @@ public abstract class GeometryBase : MonoBehaviour
 				// Find the center  of the ring
 				currentSpatialPosition = Vector3.up * heightDivision * i;
 				// Find the V of the uv map
-				float v = (float)i/(float)heightDivisions;
+				float v = (float)i/heightDivisions;
 				
 				// Lerp the rings in between start and end radiuses in order to widen or narrow out the cylinder
-				lerpRadius = Mathf.Lerp (startRadius, endRadius, (float)i/(float)heightDivisions );
+				lerpRadius = Mathf.Lerp (startRadius, endRadius, (float)i/heightDivisions );
 				
 				currentSpatialPosition = pos + rot*currentSpatialPosition;
 				BuildRingSlope (mBuilder, radialDivisions, currentSpatialPosition, lerpRadius, v, i>0,
@@ -291,10 +291,10 @@ public abstract class GeometryBase : MonoBehaviour
 				currentSpatialPosition *= radCurve;
 				currentSpatialPosition -= displacement;
 				// Find the V of the uv map
-				float v = (float)i/(float)heightDivisions;
+				float v = (float)i/heightDivisions;
 				
 				// Lerp the rings in between start and end radiuses in order to widen or narrow out the cylinder
-				lerpRadius = Mathf.Lerp (startRadius, endRadius, (float)i/(float)heightDivisions );
+				lerpRadius = Mathf.Lerp (startRadius, endRadius, (float)i/heightDivisions );
 				
 				currentSpatialPosition = pos + rot*currentSpatialPosition;
 				BuildRingSlope (mBuilder, radialDivisions, currentSpatialPosition, lerpRadius, v, i>0,
@@ -335,10 +335,10 @@ public abstract class GeometryBase : MonoBehaviour
 				// Find the center  of the ring
 				currentSpatialPosition = Vector3.up * heightDivision * i;
 				// Find the V of the uv map
-				float v = (float)i/(float)heightDivisions;
+				float v = (float)i/heightDivisions;
 				
 				// Lerp the rings in between start and end radiuses in order to widen or narrow out the cylinder
-				lerpRadius = Mathf.Lerp (startRadius, endRadius, (float)i/(float)heightDivisions );
+				lerpRadius = Mathf.Lerp (startRadius, endRadius, (float)i/heightDivisions );
 				
 				currentSpatialPosition = pos + rot*currentSpatialPosition;
 				BuildRingSlope(mBuilder, radialDivisions, currentSpatialPosition, lerpRadius, v, i>0,
@@ -363,10 +363,10 @@ public abstract class GeometryBase : MonoBehaviour
 				currentSpatialPosition *= radCurve;
 				currentSpatialPosition -= displacement;
 				// Find the V of the uv map
-				float v = (float)i/(float)heightDivisions;
+				float v = (float)i/heightDivisions;
 
 				// Lerp the rings in between start and end radiuses in order to widen or narrow out the cylinder
-				lerpRadius = Mathf.Lerp (startRadius, endRadius, (float)i/(float)heightDivisions );
+				lerpRadius = Mathf.Lerp (startRadius, endRadius, (float)i/heightDivisions );
 				
 				currentSpatialPosition = pos + rot*currentSpatialPosition;
 				BuildRingSlope (mBuilder, radialDivisions, currentSpatialPosition, lerpRadius, v, i>0,
@@ -410,7 +410,7 @@ public abstract class GeometryBase : MonoBehaviour
 			// radius 1 and verticalScale 2 the heights run 0..4.
 			circlePointXZ.y = circlePointXZ.y*vScaled + vScaled;
 			// Find the V of the uv map
-			float v = (float)i/(float)heightDivisions;
+			float v = (float)i/heightDivisions;
 			currentSpatialPosition = pos + rot*circlePointXZ;
 			
 			BuildRingSlope (mBuilder, radialDivisions, currentSpatialPosition, scaleSphericalProfilePointY,
@@ -440,7 +440,7 @@ public abstract class GeometryBase : MonoBehaviour
 			slope.Normalize();
 			circlePointXZ.y = circlePointXZ.y*vScaled + vScaled;
 			// Find the V of the uv map
-			float v = (float)i/(float)heightDivisions;
+			float v = (float)i/heightDivisions;
 			currentSpatialPosition = pos + rot*circlePointXZ;
 			
 			BuildRingSlope (mBuilder, radialDivisions, currentSpatialPosition, scaleSphericalProfilePointY,
@@ -656,7 +656,7 @@ public abstract class GeometryBase : MonoBehaviour
 			Vector3 vertex =  posCenter + unitVector * radius;
 			
 			mBuilder.Vertices.Add (vertex);
-			mBuilder.Uv.Add (new Vector2((float)i/(float)numberDivisions,v));
+			mBuilder.Uv.Add (new Vector2((float)i/numberDivisions,v));
 			// Since its a circle, the normal is the same as the unionVector
 			mBuilder.Normals.Add (unitVector);
 
@@ -697,7 +697,7 @@ public abstract class GeometryBase : MonoBehaviour
 			Vector3 vertex =  posCenter + unitVector * radius;
 			
 			mBuilder.Vertices.Add (vertex);
-			mBuilder.Uv.Add (new Vector2((float)i/(float)numberDivisions,v));
+			mBuilder.Uv.Add (new Vector2((float)i/numberDivisions,v));
 			// Since its a circle, the normal is the same as the unionVector
 			mBuilder.Normals.Add (unitVector);
 			
@@ -743,7 +743,7 @@ public abstract class GeometryBase : MonoBehaviour
 			
 			
 			mBuilder.Vertices.Add (vertex);
-			mBuilder.Uv.Add (new Vector2((float)i/(float)numberDivisions,v));
+			mBuilder.Uv.Add (new Vector2((float)i/numberDivisions,v));
 			
 			mBuilder.Normals.Add (normalVector);
 			
@@ -789,7 +789,7 @@ public abstract class GeometryBase : MonoBehaviour
 			
 			
 			mBuilder.Vertices.Add (vertex);
-			mBuilder.Uv.Add (new Vector2((float)i/(float)numberDivisions,v));
+			mBuilder.Uv.Add (new Vector2((float)i/numberDivisions,v));
 			
 			mBuilder.Normals.Add (normalVector);
 			
@@ -822,7 +822,7 @@ public abstract class GeometryBase : MonoBehaviour
 		for(int i=0;i<=heightDivisions; ++i)
 		{
 			// Find the vertex position based on the specified bezier curve start, handles, and endPosition.
-			float t = (float)i / (float)heightDivisions;
+			float t = (float)i / heightDivisions;
 			Vector3 centerPoint = BezierCurve(startPosition, startHandle, endHandle, endPosition, t);
 			// The profile's x value is used as the ring radius and its y value as the height along
 			// the local up axis; the z values of the control points are never used.
@@ -857,7 +857,7 @@ public abstract class GeometryBase : MonoBehaviour
 		for(int i=0;i<=heightDivisions; ++i)
 		{
 			// Find the vertex position based on the specified bezier curve start, handles, and endPosition.
-			float t = (float)i / (float)heightDivisions;
+			float t = (float)i / heightDivisions;
 			Vector3 centerPoint = BezierCurve(startPosition, startHandle, endHandle, endPosition, t);
 			unitVector	= new Vector3(0,centerPoint.y,0);
 			unitVector = offset + rot*unitVector;

@@ -94,7 +94,7 @@ public class PG_FirTree : GeometryBase
                 if(i >=  leavesData.numberRings - 1)
                     sectionEndRadius = 0;
                 
-                sectionStartRadius = Mathf.Lerp(leavesData.baseRadius, logData.endRadius, (float) i / (float) leavesData.numberRings);
+                sectionStartRadius = Mathf.Lerp(leavesData.baseRadius, logData.endRadius, (float) i / leavesData.numberRings);
                 pData = BuildFrustrum(mBuilder, pData.pos, pData.rot, sectionHeigth, leavesData.heigthDivisions, leavesData.radialDivisions, 
                                                                         sectionStartRadius, sectionEndRadius, sectionBendingFactor, 
                                                                         true, indexSubMesh);
@@ -107,7 +107,7 @@ public class PG_FirTree : GeometryBase
                 if(i >=  leavesData.numberRings - 1)
                     sectionEndRadius = 0;
                 
-                sectionStartRadius = Mathf.Lerp(leavesData.baseRadius, logData.endRadius, (float) i / (float) leavesData.numberRings);
+                sectionStartRadius = Mathf.Lerp(leavesData.baseRadius, logData.endRadius, (float) i / leavesData.numberRings);
 
                 pData = BuildTreeSectionBezier(mBuilder, pData, bezierData, sectionEndRadius, sectionHeigth, sectionStartRadius, indexSubMesh);
             }

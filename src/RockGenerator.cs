@@ -120,7 +120,7 @@ public class RockGenerator : MonoBehaviour
             {
                 // Only children whose name starts with 'R' are removed. Rock prefab names must
                 // start with 'R' and must not collide with the water's 'W'.
-                if(transform.GetChild(k).gameObject.name.ToCharArray()[0] == 'R')
+                if(transform.GetChild(k).gameObject.name[0] == 'R')
                 {
                     Destroy(transform.GetChild(k).gameObject);
                 }
@@ -150,7 +150,7 @@ public class RockGenerator : MonoBehaviour
             int limit = transform.childCount;
             for (int k = 0; k < limit; k++)
             {
-                if (transform.GetChild(k).gameObject.name.ToCharArray()[0] == 'W')
+                if (transform.GetChild(k).gameObject.name[0] == 'W')
                 {
                     Destroy(transform.GetChild(k).gameObject);
                 }

@@ -27,7 +27,7 @@ public class SplineDecorator : MonoBehaviour {
             for(int j = 0; j < items.Length; j++) {
 
                 //Create Instance
-                Transform item = Instantiate(items[j]) as Transform;
+                Transform item = Instantiate(items[j]);
                 Vector3 position = spline.GetPoint(i * stepSize);
                 // Set before parenting, while the item is still in world space.
                 item.transform.localPosition = position;

@@ -226,7 +226,7 @@ public abstract class TerrainBaseMaterials : MonoBehaviour
                 {
                     // Instantiate names copies with a "(Clone)" suffix. Destroy is deferred, so
                     // child indices stay valid during the loop.
-                    if(transform.GetChild(k).gameObject.name.ToString() == "Grass_Terrain(Clone)")
+                    if(transform.GetChild(k).gameObject.name == "Grass_Terrain(Clone)")
                     {
                         Destroy(transform.GetChild(k).gameObject);
                     }
