@@ -94,8 +94,7 @@ public class Extrusion : MonoBehaviour
                 lastIndexes = ExtrudeEdge(cMesh, mFilter, 2, radiusCircle, lastIndexes, radiusCircle);
 
                 //Prepare the release for the next cycle.
-                Vector3 homo = Vector3.up * directionOfGrowth.y;
-                StartCoroutine(InterpolationExtrusion(cMesh, lastIndexes, homo, algorithmType, timeGrowth, radiusCircle));
+                StartCoroutine(InterpolationExtrusion(cMesh, lastIndexes, Vector3.up * directionOfGrowth.y, algorithmType, timeGrowth, radiusCircle));
             }
             else
             {               

@@ -69,11 +69,8 @@ public class Grass : MonoBehaviour
 
     public Quaternion CalculateRandomRotation()
     {
-        Quaternion rotation;
         // The integer Random.Range excludes its upper bound, so the yaw is 1..359.
-        rotation = Quaternion.Euler(new Vector3(1, Random.Range(1, 360), 1));
-        return rotation;
-        
+        return Quaternion.Euler(new Vector3(1, Random.Range(1, 360), 1));
     }
 
     // Update is called once per frame

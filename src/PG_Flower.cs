@@ -138,10 +138,9 @@ public class PG_Flower : GeometryBase
 		}
 
 		float newAngleRad = bendAngle * Mathf.Deg2Rad;
-		float newRadius;
 		// The petal is an arc of this radius whose length equals the petal length, e.g. length 0.3
 		// bent 90 degrees gives a radius of about 0.19.
-		newRadius = petalData.length / newAngleRad;
+		float newRadius = petalData.length / newAngleRad;
 
 		float stepSizeAngle = newAngleRad / petalData.lengthDivision;
 

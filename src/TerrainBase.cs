@@ -107,7 +107,6 @@ public abstract class TerrainBase : MonoBehaviour
         // referenciamos la malla
         MeshFilter meshFilter = gameObject.GetComponent<MeshFilter>();
         // Only the MeshFilter receives the mesh, so without one the mesh is built but never shown.
-        Renderer meshRenderer = gameObject.GetComponent<Renderer>();
 
         // editamos su reporesentacion
         if (meshFilter != null)

@@ -49,9 +49,8 @@ public abstract class TerrainBaseMaterials : MonoBehaviour
             // size to centre the terrain on the saved point. For example, a 10×2×10 terrain gives
             // an offset of (5,1,5).
             Vector3 centerOffset = new Vector3(width * 0.5f, height * 0.5f, length * 0.5f);
-            Vector3 terrainCenter = terrainPos;
 
-            gameObject.transform.position = terrainCenter - centerOffset;
+            gameObject.transform.position = terrainPos - centerOffset;
 
             //if we have areas defined we build one terrain and two materials
             //if we have no areas we build only one material for terrain

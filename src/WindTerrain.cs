@@ -19,8 +19,7 @@ public class WindTerrain : MonoBehaviour
         // no renderer or several materials grassMaterial stays null.
         if (mr && mr.materials.Length == 1)
         {
-            Material[] materials = GetComponent<MeshRenderer>().materials;
-            grassMaterial = materials[0];
+            grassMaterial = mr.materials[0];
         }
 
         directionWind = Vector3.one;
@@ -30,8 +29,6 @@ public class WindTerrain : MonoBehaviour
 
     void FixedUpdate()
     {
-        float dt = Time.deltaTime;
-
         if(windDirectionY != windControl.directionY)
         {
             // At a direction of exactly 0 a tiny yaw and Y component are used in place of the
