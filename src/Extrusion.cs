@@ -783,8 +783,8 @@ public class Extrusion : MonoBehaviour
             float t = Time.deltaTime * rate;
             for (int j = 0; j < vLength; j++)
             {
-                float f2 = Easing.Cubic.Out(i + t);
-                nVertices[j] = Vector3.Lerp(oVertices[j], dVertices[j], f2);
+                float easedProgress = Easing.Cubic.Out(i + t);
+                nVertices[j] = Vector3.Lerp(oVertices[j], dVertices[j], easedProgress);
             }
             
             //Implementing the position to the OGObject.
@@ -838,8 +838,8 @@ public class Extrusion : MonoBehaviour
             float t = Time.deltaTime * rate;
             for (int j = 0; j < vLength; j++)
             {
-                float f2 = Easing.Linear(i + t);
-                nVertices[j] = Vector3.Lerp(oVertices[j], dVertices[j], f2);
+                float easedProgress = Easing.Linear(i + t);
+                nVertices[j] = Vector3.Lerp(oVertices[j], dVertices[j], easedProgress);
                 //Getting all the vetices together vertical wise.
                 nVertices[j] = new Vector3(avgVertice.x,nVertices[j].y,avgVertice.z);
             }
@@ -869,8 +869,8 @@ public class Extrusion : MonoBehaviour
             float t = Time.deltaTime * rate;
             for (int j = 0; j < vLength; j++)
             {
-                float f2 = Easing.Linear(i + t);
-                nVertices[j] = Vector3.Lerp(oVertices[j], dVertices[j], f2);
+                float easedProgress = Easing.Linear(i + t);
+                nVertices[j] = Vector3.Lerp(oVertices[j], dVertices[j], easedProgress);
             }
             
             //Implementing the position to the OGObject.
@@ -914,8 +914,8 @@ public class Extrusion : MonoBehaviour
             float t = Time.deltaTime * rate;
             for (int j = 0; j < vLength; j++)
             {
-                float f2 = Easing.Linear(i + t);
-                nVertices[j] = Vector3.Lerp(oVertices[j], dVertices[j], f2);
+                float easedProgress = Easing.Linear(i + t);
+                nVertices[j] = Vector3.Lerp(oVertices[j], dVertices[j], easedProgress);
                 Debug.Log("Value nVertices["+j+"]: "+nVertices[j]);
             }
             

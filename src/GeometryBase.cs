@@ -818,7 +818,7 @@ public abstract class GeometryBase : MonoBehaviour
 									  int capRadialDivisions, int heightDivisions, Vector3 startPosition, Vector3 endPosition,
 									  Vector3 startHandle, Vector3 endHandle )
 	{
-		Vector3 unitVector = Vector3.zero;
+		Vector3 ringCenter = Vector3.zero;
 		for(int i=0;i<=heightDivisions; ++i)
 		{
 			// Find the vertex position based on the specified bezier curve start, handles, and endPosition.
@@ -826,8 +826,8 @@ public abstract class GeometryBase : MonoBehaviour
 			Vector3 centerPoint = BezierCurve(startPosition, startHandle, endHandle, endPosition, t);
 			// The profile's x value is used as the ring radius and its y value as the height along
 			// the local up axis; the z values of the control points are never used.
-			unitVector	= new Vector3(0,centerPoint.y,0);
-			unitVector = offset + rot*unitVector;
+			ringCenter	= new Vector3(0,centerPoint.y,0);
+			ringCenter = offset + rot*ringCenter;
 			float radiusScale = centerPoint.x;
 			
 			// Get the tangent of the vertex on the surface of the curve at t.
@@ -839,10 +839,10 @@ public abstract class GeometryBase : MonoBehaviour
 			
 			// t doubles as the v texture coordinate, so v runs 0..1 over the curve's parameter
 			// rather than over its arc length.
-			BuildRingSlope (mBuilder, capRadialDivisions, unitVector, radiusScale, t,
+			BuildRingSlope (mBuilder, capRadialDivisions, ringCenter, radiusScale, t,
 							i>0, rot, normalVector );
 		}
-		return new PassData( unitVector, rot );
+		return new PassData( ringCenter, rot );
 	}
 	
 	/// <summary>
@@ -853,24 +853,24 @@ public abstract class GeometryBase : MonoBehaviour
 									  int capRadialDivisions, int heightDivisions, Vector3 startPosition, Vector3 endPosition,
 									  Vector3 startHandle, Vector3 endHandle, int indexSubMesh )
 	{
-		Vector3 unitVector = Vector3.zero;
+		Vector3 ringCenter = Vector3.zero;
 		for(int i=0;i<=heightDivisions; ++i)
 		{
 			// Find the vertex position based on the specified bezier curve start, handles, and endPosition.
 			float t = (float)i / heightDivisions;
 			Vector3 centerPoint = BezierCurve(startPosition, startHandle, endHandle, endPosition, t);
-			unitVector	= new Vector3(0,centerPoint.y,0);
-			unitVector = offset + rot*unitVector;
+			ringCenter	= new Vector3(0,centerPoint.y,0);
+			ringCenter = offset + rot*ringCenter;
 			float radiusScale = centerPoint.x;
 			
 			// Get the tangent of the vertex on the surface of the curve at t.
 			Vector3 tangent = BezierTangent( startPosition, startHandle, endHandle, endPosition, t);
 			Vector2 normalVector = new Vector2(tangent.x, tangent.y);
 			
-			BuildRingSlope (mBuilder, capRadialDivisions, unitVector, radiusScale, t,
+			BuildRingSlope (mBuilder, capRadialDivisions, ringCenter, radiusScale, t,
 							i>0, rot, normalVector, indexSubMesh );
 		}
-		return new PassData( unitVector, rot );
+		return new PassData( ringCenter, rot );
 	}
 	
 	/// <summary>

@@ -79,11 +79,11 @@ public class PG_Flower : GeometryBase
 		return new Material[]{ stemData.mat, diskData.mat, petalData.mat, sepalData.mat };
 	}
 
-	public PassData BuildStem(MeshBuilder mBuilder, PassData pData, int pointerSubMesh)
+	public PassData BuildStem(MeshBuilder mBuilder, PassData pData, int indexSubMesh)
 	{
 		if (!stemData.build || stemData.mat == null) return null;
 
-		pData = BuildCylinder(mBuilder, pData.pos, pData.rot, stemData.radius, stemData.height, stemData.bendAngle, stemData.radialDivisions, stemData.heightDivisions, stemData.closeCylinder, pointerSubMesh);
+		pData = BuildCylinder(mBuilder, pData.pos, pData.rot, stemData.radius, stemData.height, stemData.bendAngle, stemData.radialDivisions, stemData.heightDivisions, stemData.closeCylinder, indexSubMesh);
 		return pData;
 	}
 
@@ -185,9 +185,9 @@ public class PG_Flower : GeometryBase
 
 				// Quads are only emitted once a previous row and column exist, so the first row
 				// and column add vertices only.
-				bool isFirstColumn = (i > 0 && j > 0);
+				bool buildQuad = (i > 0 && j > 0);
 
-				BuildAdjacentQuadsGrid(meshBuilder, newPos, newUV, isFirstColumn, petalData.widthDivision + 1, normal, indexSubMesh);
+				BuildAdjacentQuadsGrid(meshBuilder, newPos, newUV, buildQuad, petalData.widthDivision + 1, normal, indexSubMesh);
 			}
 		}
 

@@ -43,16 +43,16 @@ public class SimpleFractal : MonoBehaviour {
         }// for
     }// AddChild
 
-    private void Initialize(SimpleFractal obj, Vector3 pos,
+    private void Initialize(SimpleFractal parent, Vector3 pos,
         Quaternion rot) {
-        oMesh = obj.oMesh;
-        mat = obj.mat;
-        maxDepth = obj.maxDepth;
-        divisions = obj.divisions;
-        currDepth = obj.currDepth + 1;
-        angleX = obj.angleX;
-        childScale = obj.childScale;
-        transform.parent = obj.transform;
+        oMesh = parent.oMesh;
+        mat = parent.mat;
+        maxDepth = parent.maxDepth;
+        divisions = parent.divisions;
+        currDepth = parent.currDepth + 1;
+        angleX = parent.angleX;
+        childScale = parent.childScale;
+        transform.parent = parent.transform;
         // Scale compounds down the tree: childScale 0.5 makes depth 2 a quarter of the root.
         transform.localScale = Vector3.one * childScale;
         transform.localPosition = pos;

@@ -171,20 +171,20 @@ public abstract class TerrainBase : MonoBehaviour
     public Vector3 GetWorldPosition(float xPosition, float zPosition, float yOffset)
     {
         // Rotación local
-        Matrix4x4 localToWorldRot = transform.worldToLocalMatrix;
+        Matrix4x4 worldToLocal = transform.worldToLocalMatrix;
 
         // Posición resultante tras la rotación
-        Vector3 localPosRotated = localToWorldRot.MultiplyPoint3x4(new Vector3(xPosition, 0f, zPosition));
+        Vector3 localPosRotated = worldToLocal.MultiplyPoint3x4(new Vector3(xPosition, 0f, zPosition));
 
         // obviamos la posición original en Z por una nueva basadas en las divisiones de Perlin
         localPosRotated.y = GetY(localPosRotated.x, localPosRotated.z) + yOffset;
 
         // retornamos la posición mundial a partir de las locales modificadas
-        Matrix4x4 worldToLocalRot = transform.localToWorldMatrix;
+        Matrix4x4 localToWorld = transform.localToWorldMatrix;
         // The world point is taken into local space, its y is replaced by GetY at the local x and
         // z plus yOffset, and the result is mapped back to world space. This samples the same
         // local grid coordinates that Start uses.
-        Vector3 wPos = worldToLocalRot.MultiplyPoint3x4(localPosRotated);
+        Vector3 wPos = localToWorld.MultiplyPoint3x4(localPosRotated);
 
         // The returned point is in world space and lies on the terrain surface raised by yOffset.
         return wPos;
