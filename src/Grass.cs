@@ -8,7 +8,6 @@ public class Grass : MonoBehaviour
     public int numberRings = 1;
     public float distanceBetweenRings;
 
-    float pi = Mathf.PI;
     float totalCirc = 2 * Mathf.PI;
     float positionY;
     int circlesPerRing;
@@ -51,7 +50,7 @@ public class Grass : MonoBehaviour
                     // clumps: 6 for n=1 and 12 for n=2.
                     circlesPerRing = Mathf.FloorToInt(totalPerim / circle);
 
-                    float circleRad = 2 * pi / circlesPerRing;
+                    float circleRad = totalCirc / circlesPerRing;
 
                     float angleStart = 0;
                     for (int k = 0; k < circlesPerRing; k++)
